@@ -1,0 +1,15 @@
+using UnityEngine;
+
+/// <summary>
+/// This component has no behaviour yet; both of its callbacks are empty.
+/// </summary>
+public class StoryArchivePanel : MonoBehaviour
+{
+    void Start()
+    {
+    }
+
+    void Update()
+    {
+    }
+}
