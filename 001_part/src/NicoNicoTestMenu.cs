@@ -163,12 +163,15 @@ public class NicoNicoTestMenu : MonoBehaviour
     }
 
     /// <summary>
-    /// Unity calls only a method named OnDestroy, so these removals never run on their own. The
-    /// view open and close handlers are also never removed here.
+    /// Unity calls OnDestroy when the menu is destroyed; every handler added in Start is removed here.
     /// </summary>
-    void Destory()
+    void OnDestroy()
     {
         NicoNico.SharedInstance.FailedError -= OnFailedError;
+        NicoNico.SharedInstance.WillOpenView -= OnWillOpenView;
+        NicoNico.SharedInstance.OpenedView -= OnOpenedView;
+        NicoNico.SharedInstance.WillCloseView -= OnWillCloseView;
+        NicoNico.SharedInstance.ClosedView -= OnClosedView;
         NicoNico.SharedInstance.StartedRecording -= OnStartedRecording;
         NicoNico.SharedInstance.StoppedRecording -= OnStoppedRecording;
         NicoNico.SharedInstance.StartedUploading -= OnStartedUploading;
