@@ -51,7 +51,7 @@ namespace UnityEngine
 			var map = new Dictionary<Object, Object>();
 			var clone = GameObject.CloneTree(source, map);
 			clone.name = source.name + "(Clone)";
-			foreach (var pair in map.ToList())
+			foreach (var pair in map)
 			{
 				if (pair.Key is Component && !(pair.Key is Transform)) CopyFields(pair.Key, pair.Value, map);
 			}

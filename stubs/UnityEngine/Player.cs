@@ -118,7 +118,7 @@ namespace UnityStandIn
 			if (requestsInFlight > 0) System.Threading.Thread.Sleep(1);
 			Time.frameCount++;
 			var behaviours = MonoBehaviour.all.ToList();
-			foreach (var b in behaviours.Where(Running).ToList())
+			foreach (var b in behaviours)
 			{
 				if (!b.started && Running(b))
 				{

@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.Net.Http;
 using System.Reflection;
 using System.Text;
+using System.Threading;
 using System.Threading.Tasks;
 using UnityStandIn;
 
@@ -23,7 +24,7 @@ namespace UnityEngine
 		{
 			var request = new HttpRequestMessage(HttpMethod.Post, url) { Content = new ByteArrayContent(postData) };
 			foreach (var header in headers) request.Content.Headers.TryAddWithoutValidation(header.Key, header.Value);
-			Host.requestsInFlight++;
+			Interlocked.Increment(ref Host.requestsInFlight);
 			task = Send(request);
 		}
 
@@ -41,7 +42,7 @@ namespace UnityEngine
 			}
 			finally
 			{
-				Host.requestsInFlight--;
+				Interlocked.Decrement(ref Host.requestsInFlight);
 			}
 		}
 
