@@ -71,14 +71,9 @@ public class ItemTests : SceneTest
 	[Fact]
 	public void NewItemSelectShowsPicksAndInvitesToShop()
 	{
-		var dialog = Make("MessageDialog").AddComponent<MiniUnoMessageDialog>();
-		var window = Make("Window", dialog.gameObject).AddComponent<DialogBase>();
-		window.gameObject.SetActive(false);
-		var yes = Button("Yes", window.gameObject, window.gameObject, "OnClickButton");
-		var no = Button("No", window.gameObject, window.gameObject, "OnClickButton");
-		Wire(window, "buttons", new[] { yes, no });
-		var message = Make("Message", window.gameObject).AddComponent<UILabel>();
-		Wire(Wire(Wire(dialog, "dialog", window), "messageLabel", message), "noButton", no);
+		var dialog = MessageDialog();
+		var window = (DialogBase)Field(dialog, "dialog");
+		var message = (UILabel)Field(dialog, "messageLabel");
 
 		var select = Make("ItemSelect").AddComponent<NewItemSelect>();
 		var slots = new[] { Slot(select.gameObject), Slot(select.gameObject), Slot(select.gameObject) };
@@ -113,7 +108,7 @@ public class ItemTests : SceneTest
 		slots[0].SendMessage("OnClickItem");
 		Assert.True(window.IsOpen());
 		Assert.Equal(Text.Get(Text.eType.NothingItem), message.text);
-		Host.Tap(yes);
+		Host.Tap(ButtonOf(window, 0));
 		Assert.True(Host.RunUntil(() => shop == 1, 10));
 		Assert.False(window.IsOpen());
 	}

@@ -26,9 +26,9 @@ public class TransferAccountTests : SceneTest, IDisposable
 		ServerAccess.serverUrl = "http://127.0.0.1:" + port + "/";
 
 		transfer = Make("Transfer").AddComponent<TransferAccount>();
-		main = Window("m_TransferAccountWindow", "Back", "Set", "Issue");
-		set = Window("m_SetTransferAccountWindow", "Back", "Set");
-		issue = Window("m_IssueTransferAccountWindow", "Back", "Issue");
+		main = MenuWindow("m_TransferAccountWindow", "Back", "Set", "Issue");
+		set = MenuWindow("m_SetTransferAccountWindow", "Back", "Set");
+		issue = MenuWindow("m_IssueTransferAccountWindow", "Back", "Issue");
 		foreach (var f in new[] { "m_EndDate", "m_UserIdInIssueWindow", "m_TransferIdInIssueWindow" }) Wire(transfer, f, Make(f, issue.gameObject).AddComponent<UILabel>());
 		foreach (var f in new[] { "m_UserIdInSetWindow", "m_TransferIdInSetWindow" }) Wire(transfer, f, Make(f, set.gameObject).AddComponent<UILabel>());
 		Wire(transfer, "m_Login", Make("Login").AddComponent<Login>());
@@ -36,10 +36,9 @@ public class TransferAccountTests : SceneTest, IDisposable
 		indicator = Make("Indicator", connecting.gameObject);
 		Wire(connecting, "indicator", indicator);
 
-		var dialog = Make("MessageDialog").AddComponent<MiniUnoMessageDialog>();
-		error = Window(null, "OK", "No");
-		errorText = Make("Message", error.gameObject).AddComponent<UILabel>();
-		Wire(Wire(Wire(dialog, "dialog", error), "messageLabel", errorText), "noButton", ButtonOf(error, 1));
+		var dialog = MessageDialog();
+		error = (DialogBase)Field(dialog, "dialog");
+		errorText = (UILabel)Field(dialog, "messageLabel");
 	}
 
 	public void Dispose()
@@ -47,18 +46,11 @@ public class TransferAccountTests : SceneTest, IDisposable
 		server.Dispose();
 	}
 
-	DialogBase Window(string field, params string[] buttons)
+	DialogBase MenuWindow(string field, params string[] buttons)
 	{
-		var window = Make(field ?? "Dialog").AddComponent<DialogBase>();
-		window.gameObject.SetActive(false);
-		Wire(window, "buttons", buttons.Select(b => Button(b, window.gameObject, window.gameObject, "OnClickButton")).ToArray());
-		if (field != null) Wire(transfer, field, window);
+		var window = Window(field, null, buttons);
+		Wire(transfer, field, window);
 		return window;
-	}
-
-	static GameObject ButtonOf(DialogBase window, int index)
-	{
-		return ((GameObject[])Field(window, "buttons"))[index];
 	}
 
 	string Label(string field)
