@@ -42,8 +42,12 @@ public class DevicePluginTests : SceneTest
 			Assert.Equal(converted, File.ReadAllBytes(path));
 			var shiftJis = new byte[] { 0x82, 0xA0, 13, 10 };
 			File.WriteAllBytes(sjis, shiftJis);
+			Assert.Equal(UTF8Convert.eResult.ChangeEncoding | UTF8Convert.eResult.AddBOM | UTF8Convert.eResult.ChangeLineEnd, UTF8Convert.Convert(sjis));
+			Assert.Equal(new byte[] { 0xEF, 0xBB, 0xBF, 0xE3, 0x81, 0x82, 10 }, File.ReadAllBytes(sjis));
+			var unknown = new byte[] { 0x82, 0x20, 0xFF };
+			File.WriteAllBytes(sjis, unknown);
 			Assert.Equal(UTF8Convert.eResult.UnknownEncoding, UTF8Convert.Convert(sjis));
-			Assert.Equal(shiftJis, File.ReadAllBytes(sjis));
+			Assert.Equal(unknown, File.ReadAllBytes(sjis));
 		}
 		finally
 		{
@@ -60,6 +64,9 @@ public class DevicePluginTests : SceneTest
 		Assert.Equal("1", message.args["x"]);
 		Assert.Equal(" ", message.args["y"]);
 		Assert.Equal("\u3042 ", message.args["z"]);
+		message = new WebMediatorMessage("a?x&y=1&");
+		Assert.Equal(2, message.args.Count);
+		Assert.True("" == (string)message.args["x"] && "1" == (string)message.args["y"]);
 		message = new WebMediatorMessage("b/c=1");
 		Assert.Equal("b/c=1", message.path);
 		Assert.Empty(message.args);

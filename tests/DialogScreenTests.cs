@@ -82,6 +82,8 @@ public class DialogScreenTests : SceneTest
 		Assert.Equal("panel101_0001(1, 15, 1)(1, 1, 1)icon103_0008(3, 14, 1)", string.Concat(icons.Select(i => i.spriteName + i.transform.localScale)));
 		Host.Tap(b[0]);
 		Assert.Equal(Global.AnimalType.Rabbit, chosen);
+		sel.Open(new[] { Global.AnimalType.Dog, Global.AnimalType.Rabbit }, t => chosen = t, null);
+		Assert.Equal("icon101_0008 panel103_0001", icons[0].spriteName + " " + icons[2].spriteName);
 		sel.Close(() => done++);
 		Assert.True(Host.RunUntil(() => done == 2));
 		Assert.False(w.activeSelf);

@@ -93,5 +93,9 @@ public class SmallScreenTests : SceneTest
 		Assert.Equal(-200f, ok.transform.localPosition.y);
 		Assert.Equal(-100f, ok.transform.localPosition.x);
 		Assert.Equal(-200f, cancel.transform.localPosition.y);
+		Make("bg", ok).transform.localScale = new Vector3(1, 60, 1);
+		window.height_win = 400;
+		Assert.Equal(460f, bg.transform.localScale.y);
+		Assert.Equal(400f, window.height_win);
 	}
 }

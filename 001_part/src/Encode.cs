@@ -5,17 +5,42 @@ namespace Clinks
 	// 文字コード判定
 	public static class Encode
 	{
+		// Unity の Mono は Shift_JIS を持つ。.NET ではコードページを登録して使えるようにする
+		static Encode()
+		{
+			Encoding.RegisterProvider(CodePagesEncodingProvider.Instance);
+		}
+
 		/// <summary>
-		/// Takes the text File.ReadAllText made of a file. ReadAllText reads UTF-8 and leaves U+FFFD for
-		/// bytes that are not UTF-8, so such text gives null (unknown); any other text is UTF-8.
+		/// text はファイルのバイト列を 1 バイト 1 文字（ISO-8859-1）にしたもの。UTF-8 として正しければ UTF-8、
+		/// そうでなく Shift_JIS として正しければ Shift_JIS、どちらでもなければ null（不明）を返す。
 		/// </summary>
 		public static Encoding GetCode(string text)
 		{
-			if (text.IndexOf('\uFFFD') >= 0)
+			byte[] bytes = Encoding.GetEncoding("iso-8859-1").GetBytes(text);
+			if (IsValid(new UTF8Encoding(false, true), bytes))
 			{
-				return null;
+				return Encoding.UTF8;
 			}
-			return Encoding.UTF8;
+			Encoding sjis = Encoding.GetEncoding("shift_jis", EncoderFallback.ExceptionFallback, DecoderFallback.ExceptionFallback);
+			if (IsValid(sjis, bytes))
+			{
+				return sjis;
+			}
+			return null;
+		}
+
+		static bool IsValid(Encoding strict, byte[] bytes)
+		{
+			try
+			{
+				strict.GetString(bytes);
+				return true;
+			}
+			catch (DecoderFallbackException)
+			{
+				return false;
+			}
 		}
 	}
 }

@@ -511,13 +511,13 @@ public class NicoNicoTestMenu : MonoBehaviour
         }
         else
         {
-            if (GUIButton("Start Session", i++))
+            if (GUIButton("Start Session", i++) && NicoNico.SharedInstance.Camera != null)
             {
                 NicoNico.SharedInstance.Camera.StartSession();
             }
         }
 
-        if (GUIButton("Change Gravity", i++))
+        if (GUIButton("Change Gravity", i++) && NicoNico.SharedInstance.Camera != null)
         {
             // Cycles through preview gravity values 0 to 3 and wraps back to 0. This assumes
             // PreviewGravity has exactly four members, numbered from 0.
@@ -531,8 +531,8 @@ public class NicoNicoTestMenu : MonoBehaviour
             NicoNico.SharedInstance.Camera.CameraPreviewGravity = (NicoNicoCamera.PreviewGravity)nextGravity;
         }
         
-        // Checked here because Camera may still be null. The Change Gravity button above does not
-        // check it.
+        // Checked here because Camera may still be null, as the Start Session and Change Gravity
+        // buttons above check it.
         if (NicoNico.SharedInstance.Camera != null)
         {
             float previewPositionX = NicoNico.SharedInstance.Camera.PreviewPositionX;
@@ -719,7 +719,7 @@ public class NicoNicoTestMenu : MonoBehaviour
 
     private void PublishMoreMenu()
     {
-        int buttonCount = 6;
+        int buttonCount = (broadcasterComment.Length > 0) ? 7 : 6;
         BeginMenuBox("Publish Menu", buttonCount);
         int i = 1;
 

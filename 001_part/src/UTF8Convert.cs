@@ -20,12 +20,14 @@ public static class UTF8Convert
 	
 	public static eResult Convert(string path)
 	{
-		string sourceText = File.ReadAllText(path);
+		// 判定はバイト列のまま行い（ISO-8859-1 は 1 バイトを 1 文字にする）、判定した文字コードで読み直す
+		string sourceText = Encoding.GetEncoding("iso-8859-1").GetString(File.ReadAllBytes(path));
 		Encoding enc = Clinks.Encode.GetCode(sourceText);
 		if (enc == null)
 		{
 			return eResult.UnknownEncoding;
 		}
+		sourceText = File.ReadAllText(path, enc);
 		
 		eResult result = eResult.AlreadyConverted;
 		// CRLF is replaced first; otherwise it would become two LFs.

@@ -17,13 +17,13 @@ public class WebMediatorMessage
 		args = new Hashtable();
 		if( param.Length > 1 )
 		{
-			string[] pairs = param[ 1 ].Split( '&' );
+			string[] pairs = param[ 1 ].Split( new char[]{ '&' }, System.StringSplitOptions.RemoveEmptyEntries );
 			foreach( string pair in pairs )
 			{
 				string[] token = pair.Split( '=' );
 				// Keys stay escaped, and duplicate keys keep the last value. "a?x=1&y=%20" gives
-				// x="1", y=" ".
-				args[ token[ 0 ] ] = UnityEngine.WWW.UnEscapeURL( token[ 1 ] );
+				// x="1", y=" ". A key without '=' gets ""; empty pairs are skipped.
+				args[ token[ 0 ] ] = ( token.Length > 1 ) ? UnityEngine.WWW.UnEscapeURL( token[ 1 ] ) : "";
 			}
 		}
 		

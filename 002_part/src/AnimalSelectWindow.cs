@@ -75,7 +75,7 @@ public class AnimalSelectWindow : MonoBehaviour
 		animalIconsGrid.transform.localPosition = pos;
 		
 		// 表示している動物達の先頭動物を選択中動物とする
-		this.selectingAnimal = showAnimals[ 0 ];
+		if( this.selectingAnimal == 0 ) this.selectingAnimal = showAnimals[ 0 ];	// 初回のみ（前回の選択は SelectAnimal で通常に戻す）
 		this.SelectAnimal( (int)showAnimals[ 0 ] );
 		
 		// ダイアログ開始

@@ -156,7 +156,7 @@ public class Popup : MonoBehaviour
         }
         get
         {
-            return this.height + button_ok.transform.FindChild("bg").localScale.y;
+            return this.height - button_ok.transform.FindChild("bg").localScale.y;
         }
     }
 

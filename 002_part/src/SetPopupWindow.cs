@@ -34,7 +34,7 @@ public class SetPopupWindow : MonoBehaviour {
         }
         get
         {
-            return this.height + button_ok.transform.FindChild("bg").localScale.y;
+            return this.height - button_ok.transform.FindChild("bg").localScale.y;
         }
     }
 	
