@@ -148,12 +148,12 @@ public class FacebookAccess : MonoBehaviour
         byte[] encBytes = System.Convert.FromBase64String(sourceString);
 
         //対称暗号化オブジェクトを作成する
-        ICryptoTransform encryptor = rijndael.CreateDecryptor();
+        ICryptoTransform decryptor = rijndael.CreateDecryptor();
 
         //バイト型配列を復号化する
         //復号化に失敗すると例外CryptographicExceptionが発生
-        byte[] strBytes = encryptor.TransformFinalBlock(encBytes, 0, encBytes.Length);
-        encryptor.Dispose();
+        byte[] strBytes = decryptor.TransformFinalBlock(encBytes, 0, encBytes.Length);
+        decryptor.Dispose();
 
         //復号化された文字列を返す
         return System.Text.Encoding.UTF8.GetString(strBytes);
