@@ -51,7 +51,7 @@ public class PPTClipBoard : MonoBehaviour
         }
         else if (err == "1")
         {
-            throw new System.ArgumentNullException("str", string.Format("PPTClipBoard.CopyStringToClipboard(null)"));
+            throw new System.ArgumentNullException("str", "PPTClipBoard.CopyStringToClipboard(null)");
         }
         else
         {

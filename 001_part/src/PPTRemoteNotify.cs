@@ -52,10 +52,7 @@ public class PPTRemoteNotify : MonoBehaviour
 
     public static bool EnableRemoteNotify()
     {
-        bool result = PPTRemoteNotify_EnableRemoteNotify();
-
-
-        return result;
+        return PPTRemoteNotify_EnableRemoteNotify();
     }
 
 
@@ -75,9 +72,8 @@ public class PPTRemoteNotify : MonoBehaviour
     //registrationIDのAndroidブリッジ関数セット
     private static void PPTRemoteNotify_GetToken(string gameObjectName, string methodNameOnFailure, string methodNameOnSuccess)
     {
-        string tokenID = string.Empty;
         //ブリッジと接続
-        tokenID = m_GcmManager.Call<string>("getRegisterationId");
+        string tokenID = m_GcmManager.Call<string>("getRegisterationId");
 
         //完了処理呼び出し
         GameObject.Find(gameObjectName).SendMessage(methodNameOnSuccess, tokenID);
