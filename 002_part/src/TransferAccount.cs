@@ -287,11 +287,11 @@ public class TransferAccount : MonoBehaviour
             // The response carries transfer_data, which holds the code and its end date. The date
             // is formatted as, for example, 2024/01/31 23:59:59.
             Data_base dao = new Data_base(obj);
-            Data_transfer list = new Data_transfer(dao.GetData("transfer_data"));
-            m_TransferCode = list.transfer_code;
+            Data_transfer transfer = new Data_transfer(dao.GetData("transfer_data"));
+            m_TransferCode = transfer.transfer_code;
             m_TransferIdInIssueWindow.text = m_TransferCode;
             m_EndDate.text = string.Format(Text.Get(Text.eType.Title_Transfer_End_Date),
-                (object)list.transfer_end_date.ToString("yyyy/MM/dd HH:mm:ss")
+                transfer.transfer_end_date.ToString("yyyy/MM/dd HH:mm:ss")
             );
         };
         Action<string> failedAction = (string errorString) =>
@@ -331,10 +331,10 @@ public class TransferAccount : MonoBehaviour
     private void SetupTransfer(object obj)
     {
         Data_base tr_dao = new Data_base(obj);
-        Data_user_transfer list = new Data_user_transfer(tr_dao.GetData("transfer_user_data"));
+        Data_user_transfer transferUser = new Data_user_transfer(tr_dao.GetData("transfer_user_data"));
 
-        Status.instance.userId = list.usr_user_id;
-        Status.instance.loginHash = list.user_login_hash;
+        Status.instance.userId = transferUser.usr_user_id;
+        Status.instance.loginHash = transferUser.user_login_hash;
 
         Status.instance.ApplyParameter();
     }
